@@ -1,0 +1,8 @@
+namespace AMT_COM_InterfaceLib;
+
+/// <summary>
+/// Returned by GetUserConsentState.
+/// </summary>
+public enum USER_CONSENT_POLICY
+{
+}
