@@ -9,6 +9,17 @@ namespace API_Dynamic
         SRS_RADIO_DISABLED,
     }
 
+    public enum DEVICE_RADIO_STATE
+    {
+        DRS_RADIO_ON,
+        DRS_SW_RADIO_OFF,
+        DRS_HW_RADIO_OFF,
+        DRS_SW_HW_RADIO_OFF,
+        DRS_HW_RADIO_ON_UNCONTROLLABLE,
+        DRS_RADIO_INVALID,
+        DRS_HW_RADIO_OFF_UNCONTROLLABLE,
+    }
+
     /// <summary>
     /// Method order must match the native vtable order, since IUnknown-based interfaces are called
     /// by slot.

@@ -1,5 +1,3 @@
-using PELRAVEL_NB_WMI;
-using Feature_Manager.Properties;
 using System;
 using System.Management;
 using System.Windows;
