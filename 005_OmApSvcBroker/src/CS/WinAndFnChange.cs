@@ -20,6 +20,7 @@ namespace OmApSvcBroker.CS
         internal static bool isSupport_Tile = false;
         internal static bool status_Tile = false;
         internal static bool isSupport_USB_Power_Change = false;
+        internal static bool status_USB_Power = false;
         internal static bool isSupport_New_GPU_Switch = false;
         internal static bool isSupport_UMA_Switch = false;
         internal static int currentGPU_Switch_Status = 0;
@@ -390,7 +391,14 @@ namespace OmApSvcBroker.CS
         internal static void Set_QC_Function(bool isChangeValue)
         {
             uint data = MSI_App_Service_ReadMemoryEC(0xfc00082c);
-            data -= 1;
+            if (isChangeValue)
+            {
+                data += 1;
+            }
+            else
+            {
+                data -= 1;
+            }
             MSI_App_Service_WriteMemory(0xfc00082c, data);
         }
 
@@ -412,6 +420,7 @@ namespace OmApSvcBroker.CS
                         Cfunction.SetRegister(MainWindow.str__GeneralSetting_registry, "USBsup", bytes[0].GetBit(3) ? "1" : "0");
                         Cfunction.SetRegister(MainWindow.str__GeneralSetting_registry, "USBstatus", bytes[0].GetBit(5) ? "1" : "0");
                         isSupport_USB_Power_Change = bytes[0].GetBit(3);
+                        status_USB_Power = bytes[0].GetBit(5);
                         return;
                     }
                     else
