@@ -22,6 +22,12 @@ namespace NamedPipeClientLib
         public static bool ServiceAnswers = true;
 
         /// <summary>
+        /// Stand-in setting: false makes only memory reads fail, as when the service times out on
+        /// the EC, while writes still go through.
+        /// </summary>
+        public static bool ReadsAnswer = true;
+
+        /// <summary>
         /// The EC's bytes, as WMI2 and the WMI-ACPI stand-in read and write them.
         /// </summary>
         internal static readonly byte[] EcBytes = new byte[256];
@@ -34,7 +40,7 @@ namespace NamedPipeClientLib
 
         public static uint ReadMemory(ulong address, out bool success)
         {
-            success = ServiceAnswers;
+            success = ServiceAnswers && ReadsAnswer;
             memory.TryGetValue(address, out uint value);
             return success ? value : 0;
         }

@@ -75,6 +75,7 @@ namespace Tests
         {
             new WmiAcpiLib2().WmiMajorVersion = 2;
             NativeNamedPipeClient.ServiceAnswers = true;
+            NativeNamedPipeClient.ReadsAnswer = true;
         }
 
         private static byte[] Firmware()
@@ -104,6 +105,12 @@ namespace Tests
             Assert.Equal(new byte[] { 0, 1, 0, 0, 0, 0 }, Firmware());
             Assert.Equal(0x12345601u, Memory(Flag));
             Assert.False(WinAndFnChange.Get_EC_Mem_Flag_Of_WinAndFnKeyChange());
+
+            NativeNamedPipeClient.ReadsAnswer = false;
+            WinAndFnChange.Set_EC_Mem_Flag_Of_WinAndFnKeyChange();
+            NativeNamedPipeClient.ReadsAnswer = true;
+            Assert.Equal(new byte[] { 1, 1, 0, 0, 0, 0 }, Firmware());
+            Assert.Equal(0x12345601u, Memory(Flag));
         }
 
         [Fact]
@@ -111,11 +118,12 @@ namespace Tests
         {
             WinAndFnChange.SetUEFIVariableEx(Variable, Guid, new byte[6], 6);
             NativeNamedPipeClient.WriteMemory(Flag, 0);
+            NativeNamedPipeClient.WMI2.Set_Data(0xE8, new byte[] { 0x21 });
 
             WinAndFnChange.Set_EC_Mem_Flag_Of_WinAndFnKeyChange();
-            Assert.Equal(0x10, NativeNamedPipeClient.WMI2.Get_Data(0xE8, out bool success)[0] & 0x10);
+            Assert.Equal(0x31, NativeNamedPipeClient.WMI2.Get_Data(0xE8, out bool success)[0]);
             WinAndFnChange.Set_EC_Mem_Flag_Of_WinAndFnKeyChange(true);
-            Assert.Equal(0, NativeNamedPipeClient.WMI2.Get_Data(0xE8, out success)[0] & 0x10);
+            Assert.Equal(0x21, NativeNamedPipeClient.WMI2.Get_Data(0xE8, out success)[0]);
             Assert.Equal(0u, Memory(Flag));
         }
 
@@ -142,9 +150,9 @@ namespace Tests
             WinAndFnChange.Set_QC_Function(false);
             Assert.Equal(4u, Memory(QC));
 
-            NativeNamedPipeClient.ServiceAnswers = false;
+            NativeNamedPipeClient.ReadsAnswer = false;
             WinAndFnChange.Set_QC_Function(true);
-            NativeNamedPipeClient.ServiceAnswers = true;
+            NativeNamedPipeClient.ReadsAnswer = true;
             Assert.Equal(4u, Memory(QC));
         }
 

@@ -20,7 +20,11 @@ namespace API_Dynamic
             string subkey = @"SYSTEM\CurrentControlSet\Enum\DISPLAY";
 
             // Throws if the DISPLAY key is missing, because OpenSubKey returns null.
-            string[] subkey_names = Registry.LocalMachine.OpenSubKey(subkey).GetSubKeyNames();
+            string[] subkey_names;
+            using (RegistryKey displayKey = Registry.LocalMachine.OpenSubKey(subkey))
+            {
+                subkey_names = displayKey.GetSubKeyNames();
+            }
             int count = subkey_names.Length;
 
             #region Default Value
@@ -61,7 +65,11 @@ namespace API_Dynamic
             #region Check Display AUO278E
             string subkey = @"SYSTEM\CurrentControlSet\Enum\DISPLAY";
 
-            string[] subkey_names = Registry.LocalMachine.OpenSubKey(subkey).GetSubKeyNames();
+            string[] subkey_names;
+            using (RegistryKey displayKey = Registry.LocalMachine.OpenSubKey(subkey))
+            {
+                subkey_names = displayKey.GetSubKeyNames();
+            }
             int count = subkey_names.Length;
 
             #region Default Value

@@ -40,9 +40,9 @@ namespace API_Dynamic
     {
         int GetRadioManagerSignature(out Guid pguidSignature);
 
-        int GetInstanceSignature([MarshalAs(UnmanagedType.BStr), Out] string pbstrId);
+        int GetInstanceSignature([MarshalAs(UnmanagedType.BStr)] out string pbstrId);
 
-        int GetFriendlyName([In] int lcid, [MarshalAs(UnmanagedType.BStr), Out] string pbstrName);
+        int GetFriendlyName([In] int lcid, [MarshalAs(UnmanagedType.BStr)] out string pbstrName);
 
         int GetRadioState(out DEVICE_RADIO_STATE pRadioState);
 

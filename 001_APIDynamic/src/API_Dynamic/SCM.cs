@@ -31,8 +31,8 @@ namespace API_Dynamic
                 IntPtr pipeName = Marshal.StringToHGlobalAnsi(value_name);
                 IntPtr name = Marshal.AllocHGlobal(360);
                 int count = 0;
-                // Retries run back to back with no delay, and the reply buffer is read even when
-                // every call failed.
+                // Retries run back to back with no delay; when every call failed, nothing is read
+                // from the reply buffer and -1 is returned.
                 while(callNamedPipe == false && count < 10)
                 {
                     count++;
@@ -41,7 +41,7 @@ namespace API_Dynamic
                 }
                     
 
-                string v = Marshal.PtrToStringAnsi(name);
+                string v = callNamedPipe ? Marshal.PtrToStringAnsi(name) : null;
                 Marshal.FreeHGlobal(pipeName);
                 Marshal.FreeHGlobal(name);
                 int data = 0;
@@ -62,10 +62,11 @@ namespace API_Dynamic
                360, out bytesRead, 0);
                     }
 
-                    string x = Marshal.PtrToStringAnsi(name);
+                    string x = callNamedPipe ? Marshal.PtrToStringAnsi(name) : null;
                     Marshal.FreeHGlobal(pipeName);
                     Marshal.FreeHGlobal(name);
-                    // If this parse fails, data becomes 0, so only the index 0 value is returned.
+                    // If every call or this parse fails, data becomes 0, so only the index 0 value
+                    // is returned.
                     Int32.TryParse(x, out data);
                     value += data << 8;
                 }
@@ -125,6 +126,8 @@ namespace API_Dynamic
                 }
                 else
                 {
+                    Marshal.FreeHGlobal(pipeName);
+                    Marshal.FreeHGlobal(name);
                     return -1;
                 }
             }

@@ -79,7 +79,6 @@ namespace API_Dynamic
                     callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", pipeName, (uint)value_name.Length + 1, name,
                360, out bytesRead, 0);
                 }
-                // The buffers are freed only when the call succeeds.
                 if (callNamedPipe)
                 {
                     string v = Marshal.PtrToStringAnsi(name);
@@ -97,6 +96,8 @@ namespace API_Dynamic
                 }
                 else
                 {
+                    Marshal.FreeHGlobal(pipeName);
+                    Marshal.FreeHGlobal(name);
                     return 0;
                 }
                 return value;
@@ -132,7 +133,7 @@ namespace API_Dynamic
         internal static bool Get_EC_Mem_Flag_Of_WinAndFnKeyChange()
         {
             // 0xFC0008BF contains the flag
-            BitArray ba = new BitArray(MSI_App_Service_ReadMemory(Flag_Of_WinAndFnKeyChange));
+            BitArray ba = new BitArray(MSI_App_Service_ReadMemory(Flag_Of_WinAndFnKeyChange, out bool success));
             // Bit 4 is the 0x10 mask that the setter turns on and off.
             return ba[4];
         }
@@ -142,30 +143,32 @@ namespace API_Dynamic
         private static bool bios_ChangeKey = false;
         internal static void Set_EC_Mem_Flag_Of_WinAndFnKeyChange(bool isChangeLoacation = false)
         {
-            // 0xFF is kept when the version 2 read fails, so the later masking starts from all
-            // bits set.
+            // isReadEc stays false when the read fails; the firmware variable is still written,
+            // but nothing is written to the EC.
             byte[] data = { 0xFF };
+            bool isReadEc = false;
             if (_wmiAcpiLib2.WmiMajorVersion >= 2)
             {
                 // Version 2 interface and later read the flag byte through the WMI ReadEc method;
                 // older versions read it through the service pipe.
-                WmiAcpiLib2.InvokeResults result = _wmiAcpiLib2.InvokeWmiMethod(WmiAcpiLib2.Methods.ReadEc, 0x01, new byte[8]);
+                WmiAcpiLib2.InvokeResults result = _wmiAcpiLib2.InvokeWmiMethod(WmiAcpiLib2.Methods.ReadEc, 0xE8, new byte[8]);
                 if (result.InvokeMethodResult && result.Flag > 0)
                 {
                     data = new byte[1] { result.Data[0] };
+                    isReadEc = true;
                 }
             }
             else
             {
-                data = MSI_App_Service_ReadMemory(Flag_Of_WinAndFnKeyChange);
+                data = MSI_App_Service_ReadMemory(Flag_Of_WinAndFnKeyChange, out isReadEc);
             }
             if (isNewWinFnKeyFunction)
             {
                 //set bios to at qcfunction....
                 byte[] buffer = new byte[4096];
                 // The 4096-byte buffer is read so the firmware variable is written back at the
-                // size it was read; byte 0 holds the swap state and byte 1 is set to 1 on every
-                // write.
+                // size it was read, and not at all when it could not be read; byte 0 holds the
+                // swap state and byte 1 is set to 1 on every write.
                 int size = GetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", buffer);
                 int data_int = (int)data[0];
                 int resultValue = 0;
@@ -192,7 +195,10 @@ namespace API_Dynamic
                         }
                     }
                     buffer[1] = 0x01;
-                    SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", buffer, size);
+                    if (size > 0)
+                    {
+                        SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", buffer, size);
+                    }
                 }
                 else
                 {
@@ -215,7 +221,14 @@ namespace API_Dynamic
                         }
                     }
                     buffer[1] = 0x01;
-                    SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", buffer, size);
+                    if (size > 0)
+                    {
+                        SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", buffer, size);
+                    }
+                }
+                if (!isReadEc)
+                {
+                    return;
                 }
 
                 // Keeps only the low byte of resultValue; the value is always within 0 to 0xFF
@@ -241,7 +254,7 @@ namespace API_Dynamic
                     return;
                 }
             }
-            else
+            else if (isReadEc)
             {
                 int data_int = (int)data[0];
                 int resultValue;
@@ -320,9 +333,9 @@ namespace API_Dynamic
         }
         /// <summary>
         /// Up to three retries one second apart; an exception gives 0. The result is always four
-        /// bytes, and the caller cannot tell a failed read from real data.
+        /// bytes, and success tells a failed read from real data.
         /// </summary>
-        public static byte[] MSI_App_Service_ReadMemory(ulong EcRamAddress)
+        public static byte[] MSI_App_Service_ReadMemory(ulong EcRamAddress, out bool success)
         {
             uint _result;
             bool getData = false;
@@ -342,7 +355,9 @@ namespace API_Dynamic
             catch
             {
                 _result = 0;
+                getData = false;
             }
+            success = getData;
             return BitConverter.GetBytes(_result);
         }
         /// <summary>

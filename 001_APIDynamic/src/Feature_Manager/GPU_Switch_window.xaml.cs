@@ -130,9 +130,11 @@ namespace Feature_Manager
             {
                 // WMI Query buffer
                 using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(@"root\CIMV2", strSQL_where))
+                using (ManagementObjectCollection queryCollection = searcher.Get())
                 {
-                    foreach (ManagementObject queryObj in searcher.Get())
+                    foreach (ManagementObject queryObj in queryCollection)
                     {
+                        queryObj.Dispose();
                         return true;
                     }
                 }

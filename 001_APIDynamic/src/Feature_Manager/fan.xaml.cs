@@ -30,9 +30,11 @@ namespace Feature_Manager
             string userFan = string.Empty;
             try
             {
+                // Before the first save there is no High_Fan, so the default speeds stand in for it.
                 // Registry.GetValue returns null when the key is missing, so ToString throws and
                 // the catch falls back to an empty string.
-                userFan = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\PELRAVEL\Feature Manager\Component\Base Module\Scenario", "High_Fan", string.Empty).ToString();
+                userFan = (Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\PELRAVEL\Feature Manager\Component\Base Module\Scenario", "High_Fan", null)
+                    ?? Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\PELRAVEL\Feature Manager\Component\Base Module\Scenario", "Default_Fan", string.Empty)).ToString();
             }
             catch
             {

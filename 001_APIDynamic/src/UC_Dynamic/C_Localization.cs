@@ -73,9 +73,9 @@ namespace UC_Dynamic
                     // Every merged dictionary is pointed at the selected file, so a name with no
                     // matching XAML makes the assignment throw and leaves the language unchanged.
                     resource.Source = new Uri("Language/" + LanguageResourceName + ".xaml", UriKind.Relative);
-                    if (resource.Source.AbsolutePath.Contains(DefaultLanguageName))
+                    if (resource.Source.OriginalString.Contains(DefaultLanguageName))
                     {
-                        string Tmp_DefaultLanguageAbsoluteUri = resource.Source.AbsoluteUri;
+                        string Tmp_DefaultLanguageAbsoluteUri = resource.Source.OriginalString;
                         try
                         {
                             resource.Source = new Uri(resource.Source.AbsoluteUri.Replace(DefaultLanguageName, LanguageResourceName));
