@@ -154,8 +154,8 @@ namespace OmApSvcBroker.CS
                     return bytes[0].GetBit(4);
                 }
             }
-            BitArray value = new BitArray(MSI_App_Service_ReadMemory(Flag_Of_WinAndFnKeyChange));
-            BitArray targetValue = new BitArray(MSI_App_Service_ReadMemory(Flag_Of_WinAndFnKeyChange));
+            BitArray value = new BitArray(MSI_App_Service_ReadMemory(Flag_Of_WinAndFnKeyChange, out bool isSuccess));
+            BitArray targetValue = new BitArray(MSI_App_Service_ReadMemory(Flag_Of_WinAndFnKeyChange, out isSuccess));
 
 
 
@@ -170,11 +170,12 @@ namespace OmApSvcBroker.CS
         internal static void Set_EC_Mem_Flag_Of_WinAndFnKeyChange(bool isChangeLoacation = false)
         {
             // On the new EC path the EC memory is neither read nor written here, so value stays as
-            // four zero bytes.
+            // four zero bytes. It is not written either when the read fails.
             byte[] value = BitConverter.GetBytes(0);
+            bool isSuccess = false;
             if (!MainWindow.bool_SupportNewEC)
             {
-                value = MSI_App_Service_ReadMemory(Flag_Of_WinAndFnKeyChange);
+                value = MSI_App_Service_ReadMemory(Flag_Of_WinAndFnKeyChange, out isSuccess);
             }
             if (isNewWinFnKeyFunction)
             {
@@ -202,7 +203,10 @@ namespace OmApSvcBroker.CS
                         }
                     }
                     box[1] = 1;
-                    SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", box, len);
+                    if (len != 0)
+                    {
+                        SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", box, len);
+                    }
                 }
                 else
                 {
@@ -224,9 +228,12 @@ namespace OmApSvcBroker.CS
                         }
                     }
                     box[1] = 1;
-                    SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", box, len);
+                    if (len != 0)
+                    {
+                        SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", box, len);
+                    }
                 }
-                if (!MainWindow.bool_SupportNewEC)
+                if (isSuccess)
                 {
                     // Only the low byte changes; the other three bytes from the earlier read are
                     // written back unchanged.
@@ -248,7 +255,7 @@ namespace OmApSvcBroker.CS
                 {
                     resultValueInt = resultValue & (~(1 << 4));
                 }
-                if (!MainWindow.bool_SupportNewEC)
+                if (isSuccess)
                 {
                     value[0] = BitConverter.GetBytes(resultValueInt)[0];
                     MSI_App_Service_WriteMemory(Flag_Of_WinAndFnKeyChange, BitConverter.ToUInt32(value, 0));
@@ -271,7 +278,10 @@ namespace OmApSvcBroker.CS
             {
                 box[4] = 2;
             }
-            SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", box, len);
+            if (len != 0)
+            {
+                SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", box, len);
+            }
         }
 
         internal static void Set_BIOS_Flag_Of_New_GPU_Switch(int isChangeMode = 0)
@@ -305,24 +315,27 @@ namespace OmApSvcBroker.CS
                     box[5] = (byte)resultValueMstar;
                     break;
             }
-            SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", box, len);
+            if (len != 0)
+            {
+                SetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", box, len);
+            }
         }
 
         /// <summary>
         /// Returns the four bytes of the 32-bit value in the machine's byte order, so index 0 is
         /// the low byte on little-endian hardware.
         /// </summary>
-        private static byte[] MSI_App_Service_ReadMemory(ulong EcRamAddress)
+        private static byte[] MSI_App_Service_ReadMemory(ulong EcRamAddress, out bool isSuccess)
         {
             uint value;
-            bool isSuccess = false;
+            isSuccess = false;
             NativeNamedPipeClient.ConnectNamedPipeServer(IntPtr.Zero);
             try
             {
                 value = NativeNamedPipeClient.ReadMemory((ulong)EcRamAddress, out isSuccess);
                 int count = 0;
                 // Up to four reads in total, one second apart. A thrown exception yields 0, and
-                // the caller cannot tell that from real data.
+                // isSuccess is false after a thrown exception or four failed reads.
                 while (!isSuccess && (count++ < 3))
                 {
                     Thread.Sleep(1000);
@@ -332,6 +345,7 @@ namespace OmApSvcBroker.CS
             catch
             {
                 value = 0;
+                isSuccess = false;
             }
             return BitConverter.GetBytes(value);
         }
@@ -346,7 +360,7 @@ namespace OmApSvcBroker.CS
                 while (!isSuccess && (count++ < 3))
                 {
                     Thread.Sleep(1000);
-                    NativeNamedPipeClient.WriteMemory((ulong)EcRamAddress, value);
+                    isSuccess = NativeNamedPipeClient.WriteMemory((ulong)EcRamAddress, value);
                 }
             }
             catch
@@ -357,11 +371,11 @@ namespace OmApSvcBroker.CS
 
         /// <summary>
         /// One retry after a false result, and one more after an exception with a longer wait.
-        /// Returns 0 only if both tries throw.
+        /// Returns 0 only if both tries throw; success reports whether the last try read data.
         /// </summary>
-        public static uint MSI_App_Service_ReadMemoryEC(ulong ECRam)
+        public static uint MSI_App_Service_ReadMemoryEC(ulong ECRam, out bool success)
         {
-            bool success = false;
+            success = false;
             NativeNamedPipeClient.ConnectNamedPipeServer(IntPtr.Zero);
             try
             {
@@ -390,7 +404,11 @@ namespace OmApSvcBroker.CS
 
         internal static void Set_QC_Function(bool isChangeValue)
         {
-            uint data = MSI_App_Service_ReadMemoryEC(0xfc00082c);
+            uint data = MSI_App_Service_ReadMemoryEC(0xfc00082c, out bool success);
+            if (!success)
+            {
+                return;
+            }
             if (isChangeValue)
             {
                 data += 1;
