@@ -69,8 +69,11 @@ namespace ToastNotificationsLib
             toast.Dismissed += toast_Dismissed;
             toast.Failed += toast_Failed;
             // The pairing is stored before Show so that an event raised for this toast can find
-            // its event number.
-            _toastToEventType.Add(new ToastToEventType(toast, eventType));
+            // its event number. The events come on worker threads, so the list is locked.
+            lock (_toastToEventType)
+            {
+                _toastToEventType.Add(new ToastToEventType(toast, eventType));
+            }
             _notifier.Show(toast);
         }
 
@@ -78,19 +81,29 @@ namespace ToastNotificationsLib
         {
             // Lookup matches on the Content XmlDocument instance; ev is null when no entry
             // matches, and the host then receives -1 as the event number.
-            ToastToEventType ev = _toastToEventType.Find(new Predicate<ToastToEventType>(t => t.Toast.Content == sender.Content));
+            ToastToEventType ev;
+            lock (_toastToEventType)
+            {
+                ev = _toastToEventType.Find(new Predicate<ToastToEventType>(t => t.Toast.Content == sender.Content));
+            }
             if (_toastFailed != null)
             {
                 _toastFailed.DynamicInvoke(ev == null ? -1 : ev.EventType, new EventArgs());
             }
             // Removing a null entry leaves the list unchanged, so a toast not found here does not
             // throw.
-            _toastToEventType.Remove(ev);
+            lock (_toastToEventType)
+            {
+                _toastToEventType.Remove(ev);
+            }
         }
 
         private void toast_Dismissed(ToastNotification sender, ToastDismissedEventArgs args)
         {
-            _toastToEventType.Remove(_toastToEventType.Find(new Predicate<ToastToEventType>(t => t.Toast.Content == sender.Content)));
+            lock (_toastToEventType)
+            {
+                _toastToEventType.Remove(_toastToEventType.Find(new Predicate<ToastToEventType>(t => t.Toast.Content == sender.Content)));
+            }
             if (_toastDismissed != null)
             {
                 // The dismissed callback never gets the event number, only a placeholder object,
@@ -101,12 +114,19 @@ namespace ToastNotificationsLib
 
         private void toast_Activated(ToastNotification sender, object args)
         {
-            ToastToEventType ev = _toastToEventType.Find(new Predicate<ToastToEventType>(t => t.Toast.Content == sender.Content));
+            ToastToEventType ev;
+            lock (_toastToEventType)
+            {
+                ev = _toastToEventType.Find(new Predicate<ToastToEventType>(t => t.Toast.Content == sender.Content));
+            }
             if (_toastActivated != null)
             {
                 _toastActivated.DynamicInvoke(ev == null ? -1 : ev.EventType, new EventArgs());
             }
-            _toastToEventType.Remove(ev);
+            lock (_toastToEventType)
+            {
+                _toastToEventType.Remove(ev);
+            }
         }
     }
 }
