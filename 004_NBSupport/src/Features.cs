@@ -684,9 +684,10 @@ namespace NB_Support
                 // whatever was gathered so far is returned.
                 using (ManagementObjectSearcher managementObjectSearcher =
                     new ManagementObjectSearcher(@"root\CIMV2", "SELECT Name FROM Win32_VideoController"))
+                using (ManagementObjectCollection managementObjects = managementObjectSearcher.Get())
                 {
                     //enumerate over each returned instance
-                    foreach (var o in managementObjectSearcher.Get())
+                    foreach (var o in managementObjects)
                     {
                         //cast to ManagementObject and append the
                         //value of the Name property, which is the
@@ -697,6 +698,7 @@ namespace NB_Support
                             outStr += Environment.NewLine;
                         }
                         outStr += Convert.ToString(((System.Management.ManagementObject)o)["Name"]);
+                        o.Dispose();
                     }
                 }
             }
