@@ -28,22 +28,22 @@ namespace API_Dynamic
                 bool callNamedPipe = false;
                 index = 0;
                 string value_name = "root\\WMI:Q:MSI_Device:Device:" + index;
-                IntPtr pipeName = Marshal.StringToHGlobalAnsi(value_name);
-                IntPtr name = Marshal.AllocHGlobal(360);
+                IntPtr inBuffer = Marshal.StringToHGlobalAnsi(value_name);
+                IntPtr outBuffer = Marshal.AllocHGlobal(360);
                 int count = 0;
                 // Retries run back to back with no delay; when every call failed, nothing is read
                 // from the reply buffer and -1 is returned.
                 while(callNamedPipe == false && count < 10)
                 {
                     count++;
-                    callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", pipeName, (uint)value_name.Length + 1, name,
+                    callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", inBuffer, (uint)value_name.Length + 1, outBuffer,
                360, out bytesRead, 0);
                 }
                     
 
-                string v = callNamedPipe ? Marshal.PtrToStringAnsi(name) : null;
-                Marshal.FreeHGlobal(pipeName);
-                Marshal.FreeHGlobal(name);
+                string v = callNamedPipe ? Marshal.PtrToStringAnsi(outBuffer) : null;
+                Marshal.FreeHGlobal(inBuffer);
+                Marshal.FreeHGlobal(outBuffer);
                 int data = 0;
                 if (Int32.TryParse(v, out data))
                 {
@@ -51,20 +51,20 @@ namespace API_Dynamic
 
                     index = 2;
                     value_name = "root\\WMI:Q:MSI_Device:Device:" + index;
-                    pipeName = Marshal.StringToHGlobalAnsi(value_name);
-                    name = Marshal.AllocHGlobal(360);
+                    inBuffer = Marshal.StringToHGlobalAnsi(value_name);
+                    outBuffer = Marshal.AllocHGlobal(360);
                     count = 0;
                     callNamedPipe = false;
                     while(callNamedPipe == false && count < 10)
                     {
                         count++;
-                        callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", pipeName, (uint)value_name.Length + 1, name,
+                        callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", inBuffer, (uint)value_name.Length + 1, outBuffer,
                360, out bytesRead, 0);
                     }
 
-                    string x = callNamedPipe ? Marshal.PtrToStringAnsi(name) : null;
-                    Marshal.FreeHGlobal(pipeName);
-                    Marshal.FreeHGlobal(name);
+                    string x = callNamedPipe ? Marshal.PtrToStringAnsi(outBuffer) : null;
+                    Marshal.FreeHGlobal(inBuffer);
+                    Marshal.FreeHGlobal(outBuffer);
                     // If every call or this parse fails, data becomes 0, so only the index 0 value
                     // is returned.
                     Int32.TryParse(x, out data);
@@ -102,22 +102,22 @@ namespace API_Dynamic
                 {
                     value_name = "root\\WMI:Q:MSI_Software:Software:" + index;
                 }
-                IntPtr pipeName = Marshal.StringToHGlobalAnsi(value_name);
-                IntPtr name = Marshal.AllocHGlobal(360);
-                bool callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", pipeName, (uint)value_name.Length + 1, name,
+                IntPtr inBuffer = Marshal.StringToHGlobalAnsi(value_name);
+                IntPtr outBuffer = Marshal.AllocHGlobal(360);
+                bool callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", inBuffer, (uint)value_name.Length + 1, outBuffer,
                360, out bytesRead, 0);
                 for(int i = 0; callNamedPipe == false && i < 6; i++)
                 {
                     Thread.Sleep(500);
-                    callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", pipeName, (uint)value_name.Length + 1, name,
+                    callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", inBuffer, (uint)value_name.Length + 1, outBuffer,
               360, out bytesRead, 0);
                 }
                 
                 if (callNamedPipe)
                 {
-                    string v = Marshal.PtrToStringAnsi(name);
-                    Marshal.FreeHGlobal(pipeName);
-                    Marshal.FreeHGlobal(name);
+                    string v = Marshal.PtrToStringAnsi(outBuffer);
+                    Marshal.FreeHGlobal(inBuffer);
+                    Marshal.FreeHGlobal(outBuffer);
                     int data = 0;
                     if (Int32.TryParse(v, out data))
                     {
@@ -126,8 +126,8 @@ namespace API_Dynamic
                 }
                 else
                 {
-                    Marshal.FreeHGlobal(pipeName);
-                    Marshal.FreeHGlobal(name);
+                    Marshal.FreeHGlobal(inBuffer);
+                    Marshal.FreeHGlobal(outBuffer);
                     return -1;
                 }
             }
@@ -187,13 +187,13 @@ namespace API_Dynamic
                     uint bytesRead;
 
                     string value_name = "root\\WMI:S:MSI_" + className + ":" + className + ":" + index + ":" + value;
-                    IntPtr pipeName = Marshal.StringToHGlobalAnsi(value_name);
-                    IntPtr name = Marshal.AllocHGlobal(360);
+                    IntPtr inBuffer = Marshal.StringToHGlobalAnsi(value_name);
+                    IntPtr outBuffer = Marshal.AllocHGlobal(360);
                     // A single attempt with no retry; the result is ignored.
-                    CallNamedPipe(@"\\.\pipe\simple", pipeName, (uint)value_name.Length + 1, name,
+                    CallNamedPipe(@"\\.\pipe\simple", inBuffer, (uint)value_name.Length + 1, outBuffer,
                    360, out bytesRead, 0);
-                    Marshal.FreeHGlobal(pipeName);
-                    Marshal.FreeHGlobal(name);
+                    Marshal.FreeHGlobal(inBuffer);
+                    Marshal.FreeHGlobal(outBuffer);
                 }
             }
             catch

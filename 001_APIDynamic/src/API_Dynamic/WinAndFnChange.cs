@@ -27,30 +27,30 @@ namespace API_Dynamic
         {
             try
             {
-                uint bytesWritten;
+                uint bytesRead;
                 // Request text has the form "root\WMI:S:MSI_<Name>:<Name>:<index>:<value>"; for
                 // Name "System", index 2, value 2 it is "root\WMI:S:MSI_System:System:2:2".
                 string str = "root\\WMI:S:MSI_" + Name + ":" + Name + ":" + index + ":" + value;
-                IntPtr pipeName = Marshal.StringToHGlobalAnsi(str);
-                IntPtr name = Marshal.AllocHGlobal(360);
+                IntPtr inBuffer = Marshal.StringToHGlobalAnsi(str);
+                IntPtr outBuffer = Marshal.AllocHGlobal(360);
                 // Input length is the character count plus one so the ANSI terminator is sent too;
                 // the 360-byte buffer receives the reply, which this method never reads.
-                bool callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", pipeName, (uint)str.Length + 1, name,
-                       360, out bytesWritten, 0);
+                bool callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", inBuffer, (uint)str.Length + 1, outBuffer,
+                       360, out bytesRead, 0);
                 // Up to ten retries, 500 ms apart, so a service still starting gets about five
                 // seconds before the write is silently dropped.
                 for (int i = 0; callNamedPipe == false && i < 10; i++)
                 {
                     Thread.Sleep(500);
-                    callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", pipeName, (uint)str.Length + 1, name,
-                       360, out bytesWritten, 0);
+                    callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", inBuffer, (uint)str.Length + 1, outBuffer,
+                       360, out bytesRead, 0);
                 }
                 // Both buffers are freed only on this path; an exception thrown before here leaves
                 // them allocated.
-                Marshal.FreeHGlobal(pipeName);
-                Marshal.FreeHGlobal(name);
+                Marshal.FreeHGlobal(inBuffer);
+                Marshal.FreeHGlobal(outBuffer);
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
         }
@@ -67,23 +67,23 @@ namespace API_Dynamic
                 uint bytesRead;
                 // Index is appended directly to the class text, with no separator.
                 string value_name = WMIClass + index;
-                IntPtr pipeName = Marshal.StringToHGlobalAnsi(value_name);
-                IntPtr name = Marshal.AllocHGlobal(360);
-                bool callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", pipeName, (uint)value_name.Length + 1, name,
+                IntPtr inBuffer = Marshal.StringToHGlobalAnsi(value_name);
+                IntPtr outBuffer = Marshal.AllocHGlobal(360);
+                bool callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", inBuffer, (uint)value_name.Length + 1, outBuffer,
                360, out bytesRead, 0);
                 // Six retries 500 ms apart after an initial 500 ms pause, about 3.5 seconds at
                 // most.
                 for (int i = 0; callNamedPipe == false && i < 6; i++)
                 {
                     Thread.Sleep(500);
-                    callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", pipeName, (uint)value_name.Length + 1, name,
+                    callNamedPipe = CallNamedPipe(@"\\.\pipe\simple", inBuffer, (uint)value_name.Length + 1, outBuffer,
                360, out bytesRead, 0);
                 }
                 if (callNamedPipe)
                 {
-                    string v = Marshal.PtrToStringAnsi(name);
-                    Marshal.FreeHGlobal(pipeName);
-                    Marshal.FreeHGlobal(name);
+                    string v = Marshal.PtrToStringAnsi(outBuffer);
+                    Marshal.FreeHGlobal(inBuffer);
+                    Marshal.FreeHGlobal(outBuffer);
                     int data = 0;
                     if (Int32.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out data))
                     {
@@ -96,8 +96,8 @@ namespace API_Dynamic
                 }
                 else
                 {
-                    Marshal.FreeHGlobal(pipeName);
-                    Marshal.FreeHGlobal(name);
+                    Marshal.FreeHGlobal(inBuffer);
+                    Marshal.FreeHGlobal(outBuffer);
                     return 0;
                 }
                 return value;
@@ -170,7 +170,7 @@ namespace API_Dynamic
                 // size it was read, and not at all when it could not be read; byte 0 holds the
                 // swap state and byte 1 is set to 1 on every write.
                 int size = GetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", buffer);
-                int data_int = (int)data[0];
+                int data_int = data[0];
                 int resultValue = 0;
                 // On this branch the firmware byte and EC bit 4 are set opposite to each other;
                 // bios_ChangeKey overrides which way bit 4 goes when isChangeKey is false.
@@ -256,7 +256,7 @@ namespace API_Dynamic
             }
             else if (isReadEc)
             {
-                int data_int = (int)data[0];
+                int data_int = data[0];
                 int resultValue;
                 // Without the new function, only EC bit 4 is set or cleared and no firmware
                 // variable is touched.

@@ -61,18 +61,13 @@ namespace Feature_Manager
                 {
                     case 2:
                         // A missing resource gives null, which concatenates as an empty part.
-                        string aIntegratedmuxvalue2 = (string)this.TryFindResource("stingIntegrated2");
-                        string sIntegratedmuxvalue1 = (string)this.TryFindResource("stingIntegrated1");
-                        lbl_gw_content.Text = sIntegratedmuxvalue1 + "\n" + aIntegratedmuxvalue2;
+                        lbl_gw_content.Text = (string)this.TryFindResource("stingIntegrated1") + "\n" + (string)this.TryFindResource("stingIntegrated2");
                         break;
                     case 0:
-                        string sMSHybridItem = (string)this.TryFindResource("MSHybridItem");
-                        lbl_gw_content.Text = sMSHybridItem;
+                        lbl_gw_content.Text = (string)this.TryFindResource("MSHybridItem");
                         break;
                     case 1:
-                        string stingDiscrete1 = (string)this.TryFindResource("String_GPU_Switch1");
-                        string sDiscreteItem = (string)this.TryFindResource("DiscreteItem");
-                        lbl_gw_content.Text = sDiscreteItem + " " + stingDiscrete1;
+                        lbl_gw_content.Text = (string)this.TryFindResource("DiscreteItem") + " " + (string)this.TryFindResource("String_GPU_Switch1");
                         break;
                     default:
                         break;
@@ -98,13 +93,11 @@ namespace Feature_Manager
         {
             if (this.VGAType)
             {
-                string sMSHybridItem = (string)this.TryFindResource("MSHybridItem");
-                lbl_gw_content.Text = sMSHybridItem;
+                lbl_gw_content.Text = (string)this.TryFindResource("MSHybridItem");
             }
             else
             {
-                string sDiscreteItem = (string)this.TryFindResource("DiscreteItem");
-                lbl_gw_content.Text = sDiscreteItem;
+                lbl_gw_content.Text = (string)this.TryFindResource("DiscreteItem");
             }
         }
 

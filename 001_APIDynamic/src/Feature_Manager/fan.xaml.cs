@@ -70,20 +70,20 @@ namespace Feature_Manager
             string[] data = temp.Split(';');
 
             // Check temp gap
-            int tempAdd = 0, GPU_max = 0;
+            int CPU_max = 0, GPU_max = 0;
             for (int i = 0; i < 6; i++)
             {
                 // CPU
                 int CpuTemp = int.Parse(data[i]);
-                int CpuGap = CpuTemp - tempAdd;
+                int CpuGap = CpuTemp - CPU_max;
                 if (CpuGap < 7)
                 {
                     data[i] = (CpuTemp + (7 - CpuGap)).ToString();
-                    tempAdd = CpuTemp + (7 - CpuGap);
+                    CPU_max = CpuTemp + (7 - CpuGap);
                 }
                 else
                 {
-                    tempAdd = CpuTemp;
+                    CPU_max = CpuTemp;
                 }
 
                 // GPU
@@ -101,10 +101,10 @@ namespace Feature_Manager
             }
 
             // Check if over 90'C(Threshold)
-            if (tempAdd > 91)
+            if (CPU_max > 91)
             {
                 // Count gap
-                int tempGap = tempAdd - 90;
+                int tempGap = CPU_max - 90;
                 // From down to top do minus gap temp
                 for (int i = 5; i >= 0; i--)
                 {
@@ -151,8 +151,7 @@ namespace Feature_Manager
                 // TextBlock. Reordering the XAML breaks these casts.
                 Grid g_cpu = (uxCPU_Grid.Children[i] as Grid);
                 Slider slider_cpu = (g_cpu.Children[1] as Slider);
-                Thickness margin_cpu = new Thickness();
-                margin_cpu = g_cpu.Margin;
+                Thickness margin_cpu = g_cpu.Margin;
                 // Temperature maps to a left offset of 3.7 px per degree, so 90 places the column
                 // at 333 px.
                 margin_cpu.Left = int.Parse(data[i]) * 3.7;
@@ -163,8 +162,7 @@ namespace Feature_Manager
 
                 Grid g_gpu = (uxGPU_Grid.Children[i] as Grid);
                 Slider slider_gpu = (g_gpu.Children[1] as Slider);
-                Thickness margin_gpu = new Thickness();
-                margin_gpu = g_gpu.Margin;
+                Thickness margin_gpu = g_gpu.Margin;
                 margin_gpu.Left = int.Parse(data[i + 6]) * 3.7;
                 g_gpu.Margin = margin_gpu;
 
@@ -194,14 +192,14 @@ namespace Feature_Manager
         private void UxDefaultBtn_Click(object sender, RoutedEventArgs e)
         {
             // Get default fan
-            string HighFan = string.Empty;
+            string DefaultFan = string.Empty;
             try
             {
-                HighFan = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\PELRAVEL\Feature Manager\Component\Base Module\Scenario", "Default_Fan", string.Empty).ToString();
+                DefaultFan = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\PELRAVEL\Feature Manager\Component\Base Module\Scenario", "Default_Fan", string.Empty).ToString();
             }
             catch
             {
-                HighFan = "";
+                DefaultFan = "";
             }
 
             // Get default temp
@@ -216,7 +214,7 @@ namespace Feature_Manager
             }
 
             // Update status
-            checkStatus(temp, HighFan);
+            checkStatus(temp, DefaultFan);
         }
 
         private void UxDiscardBtn_Click(object sender, RoutedEventArgs e)
@@ -243,7 +241,7 @@ namespace Feature_Manager
 
             GPU_Value = GPU_Value.TrimEnd(';');
 
-            string BinsData = CPU_Value + GPU_Value;
+            string HighFan = CPU_Value + GPU_Value;
 
             // Send userFan to reg
             NamedPipeClientLib.NativeNamedPipeClient.ConnectNamedPipeServer(IntPtr.Zero);
@@ -251,7 +249,7 @@ namespace Feature_Manager
             NamedPipeClientLib.NativeNamedPipeClient.WriteRegistry(RegistryRoot.HKEY_LOCAL_MACHINE,
                 @"SOFTWARE\WOW6432Node\PELRAVEL\Feature Manager\Component\Base Module\Scenario",
                 "High_Fan",
-                BinsData);
+                HighFan);
 
             this.Close();
         }

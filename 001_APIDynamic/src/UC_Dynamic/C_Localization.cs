@@ -13,7 +13,6 @@ namespace UC_Dynamic
     {
         public static string GetCurrentUILanguageResourceName()
         {
-            int localIdOrdinal = CultureInfo.CurrentUICulture.LCID;
             string languageFullName = CultureInfo.CurrentUICulture.Name;
             string[] LanguageArray = languageFullName.Split('-');
             string SLanguageResourceName = "Resource_en-US";
@@ -75,7 +74,7 @@ namespace UC_Dynamic
                     resource.Source = new Uri("Language/" + LanguageResourceName + ".xaml", UriKind.Relative);
                     if (resource.Source.OriginalString.Contains(DefaultLanguageName))
                     {
-                        string Tmp_DefaultLanguageAbsoluteUri = resource.Source.OriginalString;
+                        string Tmp_DefaultLanguageSource = resource.Source.OriginalString;
                         try
                         {
                             resource.Source = new Uri(resource.Source.AbsoluteUri.Replace(DefaultLanguageName, LanguageResourceName));
@@ -83,7 +82,7 @@ namespace UC_Dynamic
                         }
                         catch (Exception)
                         {
-                            resource.Source = new Uri(Tmp_DefaultLanguageAbsoluteUri, UriKind.Relative);
+                            resource.Source = new Uri(Tmp_DefaultLanguageSource, UriKind.Relative);
                             break;
                         }                                                
                     }                                       
