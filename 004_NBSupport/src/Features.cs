@@ -204,13 +204,13 @@ namespace NB_Support
 
                     // Only the first digit of the first four-digit token is kept. "5800H" gives 5,
                     // and 3 or more raises AMD to 11.
-                    int AMD_GenNoUse = 0;
+                    int AMD_Gen = 0;
                     foreach (var part in ProcessorNameString.SplitRemoveEmptyEntries(' ', '-', '.'))
                     {
                         if (Regex.IsMatch(part, @"^\d{4}"))
                         {
-                            // Failure leaves AMD_GenNoUse at 0, so the machine stays at gen 10.
-                            Int32.TryParse(part.Substring(0, 1), out AMD_GenNoUse);
+                            // Failure leaves AMD_Gen at 0, so the machine stays at gen 10.
+                            Int32.TryParse(part.Substring(0, 1), out AMD_Gen);
                             break;
                         }
                     }
@@ -222,7 +222,7 @@ namespace NB_Support
                         // marketing name starts with "Modern". IndexOf here is case-sensitive.
                         if (!ModelNameTemp.IgnoreCaseContains("14DK") || MarketingName.IndexOf("Modern") != 0) //PELRAVEL new nb will respond wrong model name, cause wrong value, add marking check to exclude false positive.
                         {
-                            if (AMD_GenNoUse >= 3)
+                            if (AMD_Gen >= 3)
                             {
                                 intelGen = 11;
                             }
@@ -485,7 +485,7 @@ namespace NB_Support
             #endregion
 
 
-            #region deny list
+            #region named model lists
             // Each branch needs both words. The first series that matches stops the others, even
             // if its suffix list then fails.
             if (MktName.IgnoreCaseContains(new[] { "GL65", "Leopard" }))
@@ -811,8 +811,8 @@ namespace NB_Support
                     {
                         // Values of 1 or more skip the CPU checks. A non-integer value throws and
                         // is only logged.
-                        object val = (int)GetRegValue(REG_NB_Root, "ForcePassPelravelCenterCheck", -1);
-                        if ((int)val >= 1)
+                        int val = (int)GetRegValue(REG_NB_Root, "ForcePassPelravelCenterCheck", -1);
+                        if (val >= 1)
                         {
                             return true;
                         }
@@ -827,10 +827,10 @@ namespace NB_Support
                     {
                         // The same offset of 9 as elsewhere: 1 means gen 10, which is refused. 2
                         // or more passes only if the family check passed.
-                        object val = (int)GetRegValue(REG_NB_Root, "Force_Pass_CPU", -1);
-                        if ((int)val > 0)
+                        int val = (int)GetRegValue(REG_NB_Root, "Force_Pass_CPU", -1);
+                        if (val > 0)
                         {
-                            Force_Pass_CPU = ((int)val) + 9;
+                            Force_Pass_CPU = val + 9;
                             Console.WriteLine("might return false, according to cpuGen=" + Force_Pass_CPU);
                             if (Force_Pass_CPU > 10)
                             {
