@@ -41,9 +41,8 @@ namespace OmApSvcBroker
 
             AppDomain.CurrentDomain.AssemblyResolve += (sender, args) =>
             {
-                Assembly executingAssemlby = Assembly.GetEntryAssembly();
-                string resourceName = $"{executingAssemlby.EntryPoint.DeclaringType.Namespace}.ExternalLibraries.{new AssemblyName(args.Name).Name}.dll";
-                Assembly.GetExecutingAssembly().GetManifestResourceNames();
+                Assembly entryAssembly = Assembly.GetEntryAssembly();
+                string resourceName = $"{entryAssembly.EntryPoint.DeclaringType.Namespace}.ExternalLibraries.{new AssemblyName(args.Name).Name}.dll";
 
                 try
                 {
@@ -63,7 +62,7 @@ namespace OmApSvcBroker
                 }
                 catch (Exception ex)
                 {
-                    OmApSvcBroker.CS.Cfunction.Log("Cannot find embedded resource - " + resourceName + ", " + ex.Message.ToString());
+                    OmApSvcBroker.CS.Cfunction.Log("Cannot find embedded resource - " + resourceName + ", " + ex.Message);
                     throw new FileLoadException("Cannot find embedded resource - " + resourceName, ex);
                 }
             };

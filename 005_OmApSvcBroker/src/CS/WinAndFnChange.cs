@@ -104,7 +104,7 @@ namespace OmApSvcBroker.CS
                 //HyBrid GPU
                 if (box[5] != 0)
                 {
-                    byte bytes = (byte)box[5];
+                    byte bytes = box[5];
                     if ((bytes & 0x10) == 0x10)
                     {
                         isSupport_New_GPU_Switch = true;
@@ -284,35 +284,29 @@ namespace OmApSvcBroker.CS
             }
         }
 
-        internal static void Set_BIOS_Flag_Of_New_GPU_Switch(int isChangeMode = 0)
+        internal static void Set_BIOS_Flag_Of_New_GPU_Switch(int changeMode = 0)
         {
             byte[] box = new byte[4096];
             int len = GetUEFIVariableEx("MsiDCVarData", "{DD96BAAF-145E-4F56-B1CF-193256298E99}", box);
             // Mode 0 clears both bits, 1 sets bit 0, 2 sets bit 1. Any other value writes the
             // variable back without changes.
-            switch (isChangeMode)
+            switch (changeMode)
             {
                 case 0:
-                    byte bytesAuto = (byte)box[5];
-                    int resultValueAuto = 0;
                     // Only bits 0 and 1 of byte 5 hold the mode; the support bits 4 to 6 and
                     // status bits 2 and 3 keep their values.
-                    resultValueAuto = bytesAuto & (~((1 << 0) | (1 << 1)));
-                    box[5] = (byte)resultValueAuto;
+                    int resultValueHybrid = box[5] & (~((1 << 0) | (1 << 1)));
+                    box[5] = (byte)resultValueHybrid;
                     break;
                 case 1:
-                    byte bytesMax = (byte)box[5];
-                    int resultValueMax = 0;
-                    resultValueMax = bytesMax & (~((1 << 0) | (1 << 1)));
-                    resultValueMax = resultValueMax | (1 << 0);
-                    box[5] = (byte)resultValueMax;
+                    int resultValueDiscrete = box[5] & (~((1 << 0) | (1 << 1)));
+                    resultValueDiscrete = resultValueDiscrete | (1 << 0);
+                    box[5] = (byte)resultValueDiscrete;
                     break;
                 case 2:
-                    byte bytesMstar = (byte)box[5];
-                    int resultValueMstar = 0;
-                    resultValueMstar = bytesMstar & (~((1 << 0) | (1 << 1)));
-                    resultValueMstar = resultValueMstar | (1 << 1);
-                    box[5] = (byte)resultValueMstar;
+                    int resultValueIntegrated = box[5] & (~((1 << 0) | (1 << 1)));
+                    resultValueIntegrated = resultValueIntegrated | (1 << 1);
+                    box[5] = (byte)resultValueIntegrated;
                     break;
             }
             if (len != 0)
@@ -332,14 +326,14 @@ namespace OmApSvcBroker.CS
             NativeNamedPipeClient.ConnectNamedPipeServer(IntPtr.Zero);
             try
             {
-                value = NativeNamedPipeClient.ReadMemory((ulong)EcRamAddress, out isSuccess);
+                value = NativeNamedPipeClient.ReadMemory(EcRamAddress, out isSuccess);
                 int count = 0;
                 // Up to four reads in total, one second apart. A thrown exception yields 0, and
                 // isSuccess is false after a thrown exception or four failed reads.
                 while (!isSuccess && (count++ < 3))
                 {
                     Thread.Sleep(1000);
-                    value = NativeNamedPipeClient.ReadMemory((ulong)EcRamAddress, out isSuccess);
+                    value = NativeNamedPipeClient.ReadMemory(EcRamAddress, out isSuccess);
                 }
             }
             catch
@@ -355,12 +349,12 @@ namespace OmApSvcBroker.CS
             NativeNamedPipeClient.ConnectNamedPipeServer(IntPtr.Zero);
             try
             {
-                bool isSuccess = NativeNamedPipeClient.WriteMemory((ulong)EcRamAddress, value);
+                bool isSuccess = NativeNamedPipeClient.WriteMemory(EcRamAddress, value);
                 int count = 0;
                 while (!isSuccess && (count++ < 3))
                 {
                     Thread.Sleep(1000);
-                    isSuccess = NativeNamedPipeClient.WriteMemory((ulong)EcRamAddress, value);
+                    isSuccess = NativeNamedPipeClient.WriteMemory(EcRamAddress, value);
                 }
             }
             catch
@@ -379,7 +373,7 @@ namespace OmApSvcBroker.CS
             NativeNamedPipeClient.ConnectNamedPipeServer(IntPtr.Zero);
             try
             {
-                uint data = NativeNamedPipeClient.ReadMemory((ulong)ECRam, out success);
+                uint data = NativeNamedPipeClient.ReadMemory(ECRam, out success);
                 if (!success)
                 {
                     Thread.Sleep(1000);
@@ -392,7 +386,7 @@ namespace OmApSvcBroker.CS
                 try
                 {
                     Thread.Sleep(2000);
-                    return NativeNamedPipeClient.ReadMemory((ulong)ECRam, out success);
+                    return NativeNamedPipeClient.ReadMemory(ECRam, out success);
                 }
                 catch
                 {
@@ -454,7 +448,7 @@ namespace OmApSvcBroker.CS
         /// Sets bit 5 of WMI item 0xBF, then mirrors the choice in bit 0 of UEFI byte 3. The UEFI
         /// write is skipped when the variable is absent.
         /// </summary>
-        internal static void Set_EC_Mem_Flag_Of_USB_PowerChange(bool isChangeLoacation)
+        internal static void Set_EC_Mem_Flag_Of_USB_PowerChange(bool isChangeValue)
         {
             for (int i = 0; i <= 1; i++)
             {
@@ -463,7 +457,7 @@ namespace OmApSvcBroker.CS
                 byte[] bytes = NativeNamedPipeClient.WMI2.Get_Data(0xbf, out success);
                 if (success)
                 {
-                    bytes[0] = bytes[0].SetBit(5, isChangeLoacation);
+                    bytes[0] = bytes[0].SetBit(5, isChangeValue);
                     NativeNamedPipeClient.WMI2.Set_Data(0xbf, bytes);
                 }
                 else
@@ -478,7 +472,7 @@ namespace OmApSvcBroker.CS
             // a wrong-size variable.
             if (len != 0)
             {
-                if (isChangeLoacation)
+                if (isChangeValue)
                 {
                     box[3] = (byte)(box[3] | (1));
                 }
