@@ -48,11 +48,7 @@ internal sealed partial class _IUNSAlertEvents_EventProvider : _IUNSAlertEvents_
 	private void Init()
 	{
 		IConnectionPoint ppCP = null;
-		Guid riid = new Guid(new byte[16]
-		{
-			111, 175, 99, 73, 231, 175, 40, 73, 149, 166,
-			58, 247, 127, 23, 166, 70
-		});
+		Guid riid = typeof(_IUNSAlertEvents).GUID;
 		((IConnectionPointContainer)m_wkConnectionPointContainer.Target).FindConnectionPoint(ref riid, out ppCP);
 		m_ConnectionPoint = ppCP;
 		m_aEventSinkHelpers = new ArrayList();
