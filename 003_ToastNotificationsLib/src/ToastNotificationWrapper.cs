@@ -84,7 +84,7 @@ namespace ToastNotificationsLib
             ToastToEventType ev;
             lock (_toastToEventType)
             {
-                ev = _toastToEventType.Find(new Predicate<ToastToEventType>(t => t.Toast.Content == sender.Content));
+                ev = _toastToEventType.Find(t => t.Toast.Content == sender.Content);
             }
             if (_toastFailed != null)
             {
@@ -102,7 +102,7 @@ namespace ToastNotificationsLib
         {
             lock (_toastToEventType)
             {
-                _toastToEventType.Remove(_toastToEventType.Find(new Predicate<ToastToEventType>(t => t.Toast.Content == sender.Content)));
+                _toastToEventType.Remove(_toastToEventType.Find(t => t.Toast.Content == sender.Content));
             }
             if (_toastDismissed != null)
             {
@@ -117,7 +117,7 @@ namespace ToastNotificationsLib
             ToastToEventType ev;
             lock (_toastToEventType)
             {
-                ev = _toastToEventType.Find(new Predicate<ToastToEventType>(t => t.Toast.Content == sender.Content));
+                ev = _toastToEventType.Find(t => t.Toast.Content == sender.Content);
             }
             if (_toastActivated != null)
             {
